@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class GameManage : MonoBehaviour
 {
 
-	public enum State{PREPARATION,ONGAME,THROWIN,CORNER,GOAL,REPLAY,PAUSE,END}
+	public enum State{PREPARATION,ONGAME,THROWIN,CORNER,GOAL,REPLAY,PAUSE,END,CENTERING,READY,KICKOFF}
 	public State state = State.PREPARATION;
 	private State preState;
 	public Replay replay;
@@ -680,8 +680,8 @@ public class GameManage : MonoBehaviour
 	public void CompleteGame()
 	{
 		ShowAdmobToAn();
-		// Both callbacks do the same work: save progress for the five starting members, show an ad
-		// unless disabled, then load the selection scene.
+		// Saves progress for the five starting members, shows an ad unless disabled, then loads
+		// the selection scene.
 		gameUI.FadeEnd(() => {
 			for( int i = 0; i < 5; i++ )
 			{
@@ -693,16 +693,6 @@ public class GameManage : MonoBehaviour
 				admob.show();
 			}
 			
-			UnityEngine.SceneManagement.SceneManager.LoadScene("select");},() => { 
-			for( int i = 0; i < 5; i++ )
-			{
-				DB.instance.writeLvExp(DB.instance.StartMembers[i]);
-			}
-			Resources.UnloadUnusedAssets();
-			if( !DB.instance.AdDisable )
-			{
-				admob.show();
-			}
 			UnityEngine.SceneManagement.SceneManager.LoadScene("select");});
 	}
 

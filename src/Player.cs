@@ -769,7 +769,7 @@ public class Player : MonoBehaviour
 		}
 	}
 
-	public void AnimatorPlay(string name,int lyr,float t){
+	public void AnimatorPlay(string name,int lyr,float t = float.NegativeInfinity){
 		animator.Play (name, lyr, t);
 		int mn = MemberID;
 		if (IsEnemy)

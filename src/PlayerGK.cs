@@ -226,7 +226,7 @@ public class PlayerGK : Player {
 		}
 	}
 
-	public void GoalKick(float powerRatio, bool autoTarget = false){
+	public void GoalKick(float powerRatio = 1f, bool autoTarget = false){
         Debug.Log("GoalKick : autoTarget : " + autoTarget);
 		// AI keepers always kick to a random point on the centre line.
 		if(IsEnemy){

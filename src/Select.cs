@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DatabaseStoreRows;
 using CompleteProject;
 using System;
 
@@ -258,6 +257,14 @@ public partial class Select : MonoBehaviour {
 
 		txNotCoinNum.text = num.ToString ();
 		popNotCoin.SetActive (true);
+	}
+
+	/// <summary>
+	/// コイン追加ポップアップ
+	/// </summary>
+	void showAddCoin(){
+		PlaySE(0);
+		popAddCoin.SetActive (true);
 	}
 
 	/// <summary>
