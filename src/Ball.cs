@@ -37,7 +37,7 @@ public class Ball : MonoBehaviour
 		to.y = Mathf.Max(to.y, radius);
 		Vector3 flat = new Vector3(to.x - from.x, 0, to.z - from.z);
 		float dist = flat.magnitude;
-		float speed = Mathf.Clamp(power * 0.4f - up * 0.3f + dist * 0.3f, 6f, 20f);
+		float speed = Mathf.Clamp(power * 0.3f - up * 0.3f + dist * 0.3f, 6f, 20f);
 		// A short push does not need full pace.
 		speed = Mathf.Min(speed, 5f + dist * 1.5f);
 		float t = dist / speed;

@@ -84,12 +84,12 @@ public class PlayerStatus : MonoBehaviour {
 					if (animatorInfo.normalizedTime < 0.5f)
 						Step(transform.forward, player.speed * 2f);
 				} else if (inertialTime > 0) {
-					Step(transform.forward, player.speed * 1.1f);
+					Step(transform.forward, player.speed);
 				} else if (!player.IsEnemy && aiController.mainPlayer == player && stick != Vector3.zero) {
 					lookAtLerp(transform.position + stick);
-					Step(stick, player.speed * 1.1f);
+					Step(stick, player.speed);
 				} else {
-					RunTo(ballPos, player.speed * 1.1f, 0.3f);
+					RunTo(ballPos, player.speed, 0.3f);
 				}
 			break;
 
@@ -107,7 +107,11 @@ public class PlayerStatus : MonoBehaviour {
 					RotateByJoystick(false);
 					RotateOnDribble(false);
 				}
-				Step(transform.forward, player.speed);
+				// the ally's dribbler stands on the ball while the stick is let go
+				if (player.IsEnemy || Stick() != Vector3.zero)
+					Step(transform.forward, player.speed);
+				else
+					Stand(transform.position + transform.forward);
 				ball.SetHorizontalPosition(transform.position + transform.forward * 0.6f);
 			break;
 
@@ -120,6 +124,8 @@ public class PlayerStatus : MonoBehaviour {
 			case Status.CORNER :
 				if (!player.IsEnemy && (status == Status.CORNER || pauseThrow))
 					RotateByJoystick(true);
+				// the thrower holds the ball up until Throw lets the clip go on
+				animator.speed = pauseThrow ? 0f : 1f;
 			break;
 
 			case Status.KICK :

@@ -8,21 +8,13 @@ using System.Collections.Generic;
 public class Replay : MonoBehaviour
 {
 	const int maxFrames = 300;
-	// The states the players play: the animator answers only IsName, so each is asked in turn.
-	static readonly string[] states = {
-		"Idle", "IdleA", "IdleG", "RunFast", "RunSlow", "RunSteel", "DribbleSlow", "Pass", "KickSmall",
-		"KickBig", "KickHeal", "KickVolleyRight", "KickVolleyLeft", "KickOverhead", "Trap", "TrapUp",
-		"TrapHead", "LostBall", "Sliding", "Slide", "GKCatchHigh", "GKCatchLow", "GKJumpLeft", "GKJumpRight",
-		"GKSaveLeft", "GKSaveRight", "GKSaveCenter", "GKKickHigh", "GKKickLow"
-	};
-
 	class Frame
 	{
 		public Vector3 ball;
 		public bool ballActive;
 		public Vector3[] pos = new Vector3[10];
 		public Quaternion[] rot = new Quaternion[10];
-		public string[] state = new string[10];
+		public int[] state = new int[10];
 		public float[] time = new float[10];
 		public bool[] started = new bool[10];
 	}
@@ -108,7 +100,7 @@ public class Replay : MonoBehaviour
 			f.pos[i] = players[i].position;
 			f.rot[i] = players[i].rotation;
 			AnimatorStateInfo info = animators[i].GetCurrentAnimatorStateInfo(0);
-			f.state[i] = System.Array.Find(states, info.IsName);
+			f.state[i] = info.shortNameHash;
 			f.time[i] = info.normalizedTime;
 			f.started[i] = started[i];
 			started[i] = false;
@@ -132,7 +124,7 @@ public class Replay : MonoBehaviour
 			players[i].position = f.pos[i];
 			players[i].rotation = f.rot[i];
 			// The first frame sets every pose; later ones replay the animations started then.
-			if ((next == 0 || f.started[i]) && f.state[i] != null)
+			if (next == 0 || f.started[i])
 				animators[i].Play(f.state[i], -1, f.time[i]);
 		}
 		next++;

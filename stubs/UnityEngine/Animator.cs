@@ -47,6 +47,7 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string name;
+		public int shortNameHash { get { return Animator.StringToHash(name); } }
 		public float normalizedTime { get; internal set; }
 		public float length { get; internal set; }
 		public bool IsName(string stateName) { return name == stateName; }
@@ -70,6 +71,7 @@ namespace UnityEngine
 
 		internal override void Cloned()
 		{
+			base.Cloned();
 			integers = new Dictionary<string, int>(integers);
 			bools = new Dictionary<string, bool>(bools);
 		}
@@ -79,6 +81,21 @@ namespace UnityEngine
 		{
 			stopped = false;
 			if (controller != null && controller.clips.Count > 0) Start(controller.clips[0], 0f);
+		}
+
+		static readonly Dictionary<int, string> names = new Dictionary<int, string>();
+
+		/// <summary>A state's name as a number, as the engine hashes it.</summary>
+		public static int StringToHash(string name)
+		{
+			int h = name.Aggregate(17, (a, ch) => a * 31 + ch);
+			names[h] = name;
+			return h;
+		}
+
+		public void Play(int stateNameHash, int layer, float normalizedTime)
+		{
+			Play(names[stateNameHash], layer, normalizedTime);
 		}
 
 		void Start(AnimationClip c, float t)

@@ -154,6 +154,7 @@ namespace UnityEngine
 		internal virtual void Cloned() { }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
 		/// <summary>This object's component, else the first on an active child, depth first.</summary>
 		public T GetComponentInChildren<T>()
@@ -182,6 +183,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		internal bool awoken, started;
+		internal override void Cloned() { awoken = started = false; }
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -34,7 +34,7 @@ namespace UnityEngine
 	{
 		const float Gravity = 9.81f;
 		const float Restitution = 0.5f;
-		const float RollingDrag = 0.7f;
+		const float RollingDrag = 1.2f;
 
 		internal static void Step(float dt, List<Rigidbody> bodies, List<Collider> colliders)
 		{
