@@ -111,7 +111,7 @@ public static class Scenes
 		gm.timer = Build.Obj(null, "Timer", typeof(Text), typeof(TimeManager)).GetComponent<TimeManager>();
 		gm.cameraController = Build.Obj(null, "Main Camera", typeof(CameraController)).GetComponent<CameraController>();
 		gm.admob = Build.Obj(null, "Admob", typeof(Admob)).GetComponent<Admob>();
-		if (scene == "gameC") Build.Obj(null, "Tube", typeof(TubeRoll)).transform.position = new Vector3(0, 10, 30);
+		if (scene == "gameC") Build.Obj(null, "Tube", typeof(TubeRoll)).transform.position = new Vector3(0, 25, 30);
 		if (scene == "gameE")
 			for (int i = 0; i < 2; i++) Build.Obj(null, "Yacht" + i, typeof(YachtMove)).transform.position = new Vector3(-30 + 60 * i, 0, 40);
 

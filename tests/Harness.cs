@@ -38,7 +38,7 @@ public abstract class Play : IDisposable
 
 	static GameObject Object(string name)
 	{
-		return EngineHost.SceneObjects.FirstOrDefault(g => Program.Path(g.transform).EndsWith("/" + name) || g.name == name);
+		return EngineHost.SceneObjects.FirstOrDefault(g => Program.Path(g.transform) == name || Program.Path(g.transform).EndsWith("/" + name));
 	}
 
 	protected static T Get<T>(string name) { return Object(name).GetComponent<T>(); }
@@ -82,6 +82,6 @@ public abstract class Play : IDisposable
 	protected static void ClockTo(int minute)
 	{
 		FieldInfo start = typeof(TimeManager).GetField("startSec", BindingFlags.Instance | BindingFlags.NonPublic);
-		start.SetValue(Game.timer, Time.time - minute * 3f + 0.1f);
+		start.SetValue(Game.timer, Time.time - minute * 3f);
 	}
 }
