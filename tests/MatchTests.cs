@@ -48,12 +48,18 @@ public class MatchTests : Play
 		Assert.Equal(still, p.transform.position);
 	}
 
-	[Fact]
-	public void AFullGaugeNearGoalShootsAndScores()
+	/// <summary>A full gauge 12 m out, straight at the enemy goal.</summary>
+	static void ShootFromTwelve()
 	{
 		StartMatch(1);
 		DribbleAt(12, 0);
 		Do("stick 1 0", "press btnKick", "run 0.4", "release btnKick");
+	}
+
+	[Fact]
+	public void AFullGaugeNearGoalShootsAndScores()
+	{
+		ShootFromTwelve();
 		Until(() => Game.state == GameManage.State.GOAL, 5);
 		Assert.Equal("1", Text("ScoreFrame/txAllyScore"));
 		Assert.Equal(1, Game.cntShootAlly);
@@ -125,9 +131,7 @@ public class MatchTests : Play
 	[Fact]
 	public void AGoalIsReplayedAndSkippedAndTheSideThatConcededKicksOff()
 	{
-		StartMatch(1);
-		DribbleAt(12, 0);
-		Do("stick 1 0", "press btnKick", "run 0.4", "release btnKick");
+		ShootFromTwelve();
 		Until(() => Game.state == GameManage.State.REPLAY, 5);
 		Do("run 1");
 		Assert.True(Game.ball.transform.position.x < 20f);

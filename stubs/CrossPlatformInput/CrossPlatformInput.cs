@@ -29,7 +29,7 @@ namespace UnityStandardAssets.CrossPlatformInput
 
 		public void OnPointerUp(PointerEventData data)
 		{
-			offset = Vector2.zero;
+			offset = new Vector2(0, 0);
 			CrossPlatformInputManager.SetAxis("Horizontal", 0f);
 			CrossPlatformInputManager.SetAxis("Vertical", 0f);
 		}

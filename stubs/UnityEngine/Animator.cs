@@ -49,7 +49,6 @@ namespace UnityEngine
 		internal string name;
 		public int shortNameHash { get { return Animator.StringToHash(name); } }
 		public float normalizedTime { get; internal set; }
-		public float length { get; internal set; }
 		public bool IsName(string stateName) { return name == stateName; }
 	}
 
@@ -125,13 +124,12 @@ namespace UnityEngine
 
 		public void Stop() { stopped = true; }
 		public void SetInteger(string name, int value) { integers[name] = value; }
-		public int GetInteger(string name) { int v; return integers.TryGetValue(name, out v) ? v : 0; }
+		int GetInteger(string name) { int v; return integers.TryGetValue(name, out v) ? v : 0; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo { name = clip == null ? "" : clip.name, normalizedTime = normalizedTime, length = clip == null ? 0f : clip.length };
+			return new AnimatorStateInfo { name = clip == null ? "" : clip.name, normalizedTime = normalizedTime };
 		}
 
 		internal void Advance(float dt)

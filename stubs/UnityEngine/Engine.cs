@@ -179,8 +179,6 @@ namespace UnityEngine
 			return invokes.Any(i => i.target == target && (method == null || i.method == method));
 		}
 
-		internal static void CancelInvokes(MonoBehaviour target) { invokes.RemoveAll(i => i.target == target); }
-
 		internal static IEnumerable<T> GetComponentsInTree<T>(this Transform t)
 		{
 			return t.gameObject.components.OfType<T>().Concat(t.children.SelectMany(c => c.GetComponentsInTree<T>()));

@@ -192,7 +192,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
 		public bool IsInvoking() { return EngineHost.HasInvoke(this, null); }
 		public bool IsInvoking(string methodName) { return EngineHost.HasInvoke(this, methodName); }
-		public void CancelInvoke() { EngineHost.CancelInvokes(this); }
 	}
 
 	public class Transform : Component
@@ -234,10 +233,7 @@ namespace UnityEngine
 			get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
 			set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
 		}
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
