@@ -195,6 +195,10 @@ public class MatchTests : Play
 		Do("tap btnResume");
 		Assert.Equal(GameManage.State.ONGAME, Game.state);
 		Assert.Equal(1f, Time.timeScale);
+		Do("key escape");
+		Assert.Equal(GameManage.State.PAUSE, Game.state);
+		Do("key escape");
+		Assert.Equal(GameManage.State.ONGAME, Game.state);
 		Do("tap btnPause", "tap btnRetire", "run 2");
 		Assert.Equal("select", Scene);
 	}
