@@ -93,8 +93,6 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("New Game Object") { }
-
 		/// <summary>A new object in the loaded scene; a component type of RectTransform gives it a
 		/// RectTransform, the others are added.</summary>
 		public GameObject(string name, params Type[] comps)
@@ -142,7 +140,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; private set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		internal virtual void Attach(GameObject go)
 		{
@@ -235,7 +232,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		/// <summary>The descendant at a path of child names such as "Armature/Ball_P", inactive ones
 		/// included; null when missing.</summary>
