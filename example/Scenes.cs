@@ -101,9 +101,10 @@ public static class Scenes
 
 		gm.goalF = Goal("GoalF", 1, ball);
 		gm.goalB = Goal("GoalB", -1, ball);
+		// all the ground beyond each line, at any height: touchlines from z ±12.1, goal lines from x ±21.5
 		for (int s = -1; s <= 1; s += 2) {
-			Trigger("SideLine", new Vector3(0, 1, 13.6f * s), new Vector3(41.8f, 2, 3));
-			Trigger("CornerLine", new Vector3(23.5f * s, 1, 0), new Vector3(4, 2, 32));
+			Trigger("SideLine", new Vector3(0, 500, (12.1f + 500) * s), new Vector3(43, 1000, 1000));
+			Trigger("CornerLine", new Vector3((21.5f + 500) * s, 500, 0), new Vector3(1000, 1000, 2000));
 		}
 
 		gm.aiAlly = Team("Players", false, ball).GetComponent<AIControllerAlly>();

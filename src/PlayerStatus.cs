@@ -116,8 +116,12 @@ public class PlayerStatus : MonoBehaviour {
 			break;
 
 			case Status.RECEIVE :
+				// waits at the receive point while the ball comes his way; one that has passed him or
+				// come to rest he goes for, as without a receive point
 				GameManage gm = aiController.gameManager;
-				RunTo(gm.OnPointReceive ? gm.ReceivePoint : ball.GetNextPosition(player.DistanceBall / 15f), player.speed * 1.2f, 0.3f);
+				Vector3 v = ball.GetVelocity();
+				bool coming = Vector3.Dot(new Vector3(v.x, 0, v.z), transform.position - ballPos) > 0;
+				RunTo(gm.OnPointReceive && coming ? gm.ReceivePoint : ball.GetNextPosition(player.DistanceBall / 15f), player.speed * 1.2f, 0.3f);
 			break;
 
 			case Status.THROW :
@@ -196,7 +200,7 @@ public class PlayerStatus : MonoBehaviour {
 		lookAtLerp(face);
 	}
 
-	// moves along dir, kept a little beyond the lines so the line triggers can still be reached
+	// moves along dir; beyond a line the line triggers call a dribbler out
 	private void Step (Vector3 dir, float spd) {
 
 		if (standing) {
@@ -204,8 +208,7 @@ public class PlayerStatus : MonoBehaviour {
 			standing = false;
 		}
 		dir.y = 0;
-		Vector3 p = transform.position + dir.normalized * spd * Time.deltaTime;
-		transform.position = new Vector3(Mathf.Clamp(p.x, -23f, 23f), 0, Mathf.Clamp(p.z, -13.5f, 13.5f));
+		transform.position += dir.normalized * spd * Time.deltaTime;
 	}
 
 	// runs to target; within near it stands facing the ball

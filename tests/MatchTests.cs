@@ -157,7 +157,36 @@ public class MatchTests : Play
 	}
 
 	[Fact]
-	public void TheDefendersBallOverTheirGoalLineGivesACorner()
+	public void AKickInThatMissesItsReceiverIsFetchedFromBeyondTheLineAndPlayGoesOn()
+	{
+		Do("run 2", "tap stage1", "tap btnPlay", "run 2.8", "stick 0 1", "run 3.15", "stick 0 0", "run 2.5");
+		Assert.Equal(GameManage.State.THROWIN, Game.state);
+		Assert.True(Game.aiAlly.OnOffence);
+		Do("stick 0 1", "run 0.3", "tap btnKick", "stick 0 0");
+		Until(() => Game.ball.transform.position.z > 25f, 5);
+		Until(() => Game.aiEnemy.OnOffence && Game.state == GameManage.State.THROWIN, 15);
+		Until(() => Shown("HalfBg/btnNext"), 90);
+	}
+
+	[Fact]
+	public void AHighBallOverALineIsOut()
+	{
+		Do("run 2", "tap stage1", "tap btnPlay", "run 2.8", "stick 0 1", "run 1.5", "press btnChipKick", "run 0.4", "release btnChipKick", "run 0.5");
+		Assert.True(Game.ball.transform.position.y > 2f);
+		Until(() => Game.state == GameManage.State.THROWIN, 5);
+		Assert.Equal("KICK-IN", Text("Comment/Text"));
+		Until(() => Shown("HalfBg/btnNext"), 90);
+		Start("");
+		StartMatch(1);
+		DribbleAt(12, 6);
+		Do("stick 1 0", "press btnChipKick", "run 0.4", "release btnChipKick", "stick 0 0");
+		Until(() => Text("Comment/Text") == "GOAL CLEARANCE", 3);
+		Assert.True(Game.ball.transform.position.y > 2f);
+		Until(() => Shown("HalfBg/btnNext"), 90);
+	}
+
+	[Fact]
+	public void TheDefendersBallOverTheirGoalLineGivesACornerAndAMissedCornerPlaysOn()
 	{
 		StartMatch(1);
 		Defend();
@@ -168,8 +197,9 @@ public class MatchTests : Play
 		Assert.Equal("CORNER KICK", Text("Comment/Text"));
 		Assert.Equal(new Vector3(20.9f, 0, -11.6f), Ally(0).transform.position);
 		Assert.Equal(PlayerStatus.Status.CORNER, Ally(0).playerStatus.status);
-		Do("stick -1 0.3", "run 0.2", "tap btnKick");
+		Do("stick -1 0.3", "run 0.2", "tap btnKick", "stick 0 0");
 		Until(() => Game.ball.GetVelocityMagnitude() > 5, 3);
+		Until(() => Shown("HalfBg/btnNext"), 90);
 	}
 
 	[Fact]
