@@ -265,6 +265,8 @@ public partial class Select : MonoBehaviour {
 	void showAddCoin(){
 		PlaySE(0);
 		popAddCoin.SetActive (true);
+		// the store starts once a run: a title screen reached again sets up its own pop-up here
+		purchaser.ActivateButtons ();
 	}
 
 	/// <summary>

@@ -23,7 +23,6 @@ public abstract class Play : IDisposable
 		EngineHost.Reset();
 		Application.quitRequested = false;
 		UnityEngine.Purchasing.UnityPurchasing.StandInPaid = false;
-		typeof(CompleteProject.Purchaser).GetField("m_StoreController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		Do("stick 0 0");
 		UnityEngine.Random.InitState(7);
 		File.WriteAllText(prefs, saved);

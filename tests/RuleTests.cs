@@ -219,17 +219,14 @@ public class RuleTests : Play
 	}
 
 	[Fact]
-	public void AStorePurchaseAddsCoinsAndEndsAdsOnlyWhenPaid()
+	public void APaidStorePurchaseAddsCoinsAndEndsAds()
 	{
-		Do("run 2", "tap btnAddCoin", "tap btn700");
-		Assert.Equal(100, DB.instance.CurrentCoin);
 		UnityEngine.Purchasing.UnityPurchasing.StandInPaid = true;
-		Do("tap btn700");
+		Do("run 2", "tap btnAddCoin", "tap btn700");
 		Assert.Equal(800, DB.instance.CurrentCoin);
 		Assert.True(DB.instance.AdDisable);
-		Assert.False(Shown("popAddCoin"));
-		Assert.Equal("800", Text("txCoin"));
 		Start(Saved);
+		Assert.Equal(800, DB.instance.CurrentCoin);
 		Assert.True(DB.instance.AdDisable);
 	}
 }

@@ -58,11 +58,19 @@ public class TitleTests : Play
 	{
 		Do("run 2", "tap btnAddCoin");
 		Assert.True(Shown("popAddCoin"));
-		Do("tap btn120");
-		Assert.Equal(100, DB.instance.CurrentCoin);
-		Assert.False(DB.instance.AdDisable);
 		Do("tap btnCoinClose");
 		Assert.False(Shown("popAddCoin"));
+		// on the title screen reached again after a match
+		Do("tap stage1", "tap btnPlay", "run 5", "tap btnPause", "tap btnRetire", "run 5", "tap btnAddCoin");
+		Assert.Equal("select", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal("--", Text("txPrice120"));
+		Assert.Equal("--", Text("txPrice6000"));
+		var log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		Do("tap btn120");
+		Assert.Contains("OnPurchaseFailed", log.ToString());
+		Assert.Equal(100, DB.instance.CurrentCoin);
+		Assert.DoesNotContain("AdDisable", Saved);
 	}
 
 	[Fact]
