@@ -151,17 +151,16 @@ public class PlayerStatus : MonoBehaviour {
 		return s.magnitude > 0.2f ? s.normalized : Vector3.zero;
 	}
 
-	public bool RotateByJoystick (bool rotatePlayer = true) {
+	public void RotateByJoystick (bool rotatePlayer = true) {
 
 		Vector3 s = Stick();
 		if (s == Vector3.zero)
-			return false;
+			return;
 
 		Quaternion q = Quaternion.LookRotation(s);
 		aiController.cursor.transform.rotation = q;
 		if (rotatePlayer)
 			transform.rotation = q;
-		return true;
 	}
 
 	// turns the dribbler to the cursor yaw, the kick direction

@@ -217,10 +217,10 @@ public class MatchTests : Play
 	public void PauseHoldsTheGameUntilResumedAndRetireLeaves()
 	{
 		StartMatch(1);
-		Do("tap btnPause");
-		float t = Time.time;
+		Do("run 1", "tap btnPause");
+		string clock = Text("Timer");
 		Do("run 1");
-		Assert.Equal(t, Time.time);
+		Assert.Equal(clock, Text("Timer"));
 		Assert.True(Shown("PauseMenu"));
 		Do("tap btnResume");
 		Assert.Equal(GameManage.State.ONGAME, Game.state);

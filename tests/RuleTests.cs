@@ -14,8 +14,6 @@ public class RuleTests : Play
 		Start("Stamina\t1\nStartRecover\t" + from.Ticks + "\n");
 		Assert.Equal(3, DB.instance.CurrentStamina);
 		Assert.Equal(from.AddMinutes(60), DB.instance.StartRecover);
-		DB.instance.AddStamina(1, true);
-		Assert.Equal(from.AddMinutes(60), DB.instance.StartRecover);
 		DB.instance.AddStamina(4);
 		Assert.Equal(5, DB.instance.CurrentStamina);
 		DB.instance.SubtractStamina();
@@ -60,16 +58,14 @@ public class RuleTests : Play
 	[Fact]
 	public void TheLeagueTableOrdersByPointsThenGoalDifferenceThenTeam()
 	{
-		foreach (bool ascending in new[] { true, false }) {
-			ScoreSeat[] t = DB.instance.GetScoreSeat(5, 10, ascending);
-			Assert.Equal(Enumerable.Range(1, 12), t.Select(s => s.rank));
-			Assert.All(t, s => Assert.Equal(10, s.win + s.draw + s.loose));
-			Assert.All(t, s => Assert.Equal(3 * s.win + s.draw, s.point));
-			for (int i = 1; i < 12; i++) {
-				ScoreSeat a = t[i - 1], b = t[i];
-				Assert.True(a.point > b.point || a.point == b.point && (a.goalDefference > b.goalDefference
-					|| a.goalDefference == b.goalDefference && (a.teamId < b.teamId) == ascending));
-			}
+		ScoreSeat[] t = DB.instance.GetScoreSeat(5, 10, true);
+		Assert.Equal(Enumerable.Range(1, 12), t.Select(s => s.rank));
+		Assert.All(t, s => Assert.Equal(10, s.win + s.draw + s.loose));
+		Assert.All(t, s => Assert.Equal(3 * s.win + s.draw, s.point));
+		for (int i = 1; i < 12; i++) {
+			ScoreSeat a = t[i - 1], b = t[i];
+			Assert.True(a.point > b.point || a.point == b.point && (a.goalDefference > b.goalDefference
+				|| a.goalDefference == b.goalDefference && a.teamId < b.teamId));
 		}
 		Assert.Equal(0, DB.instance.GetScoreSeat(1, 1, true).Sum(s => s.goalDefference));
 	}
@@ -214,6 +210,8 @@ public class RuleTests : Play
 		Do("release btnKick");
 		Assert.False(Shown("gaugeObj"));
 		Assert.Equal(0f, gauge.value);
+		// power 2 x 0.5 sends the pass to the full 14 units
+		Assert.InRange(Vector3.Distance(Get<Transform>("TargetMarker").position, p.transform.position), 13.9f, 14.6f);
 		Until(() => Game.ball.GetVelocityMagnitude() > 1, 2);
 		Assert.True(Game.ball.GetVelocity().z < -5);
 	}

@@ -1,8 +1,7 @@
-// Stand-in for Unity Standard Assets' CrossPlatformInput: named virtual axes (set by the host program or by
-// the on-screen Joystick) and a Joystick whose drags move Horizontal/Vertical.
+// Stand-in for Unity Standard Assets' CrossPlatformInput: named virtual axes, set by the host program, and
+// the on-screen Joystick's range.
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 namespace UnityStandardAssets.CrossPlatformInput
 {
@@ -15,23 +14,8 @@ namespace UnityStandardAssets.CrossPlatformInput
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 	}
 
-	public class Joystick : MonoBehaviour, IDragHandler, IPointerUpHandler
+	public class Joystick : MonoBehaviour
 	{
 		public int MovementRange = 100;
-		Vector2 offset;
-
-		public void OnDrag(PointerEventData data)
-		{
-			offset += data.delta;
-			CrossPlatformInputManager.SetAxis("Horizontal", Mathf.Clamp(offset.x / MovementRange, -1f, 1f));
-			CrossPlatformInputManager.SetAxis("Vertical", Mathf.Clamp(offset.y / MovementRange, -1f, 1f));
-		}
-
-		public void OnPointerUp(PointerEventData data)
-		{
-			offset = new Vector2(0, 0);
-			CrossPlatformInputManager.SetAxis("Horizontal", 0f);
-			CrossPlatformInputManager.SetAxis("Vertical", 0f);
-		}
 	}
 }

@@ -45,9 +45,7 @@ namespace UnityEngine.UI
 	public class Slider : Selectable
 	{
 		float current;
-		public float minValue = 0f;
-		public float maxValue = 1f;
-		public float value { get { return current; } set { current = Mathf.Clamp(value, minValue, maxValue); } }
+		public float value { get { return current; } set { current = Mathf.Clamp01(value); } }
 	}
 }
 
