@@ -137,7 +137,7 @@ public class AIControllerAlly : AIController
 
     /// <summary>
     /// Takes teammates strictly between the two ranges, sorted by descending GetPassAngle against
-    /// the cursor yaw. candi[0] throws when none qualify.
+    /// the cursor yaw. Gives null when none qualify.
     /// </summary>
     protected override Player searchPassPlayer(float minRenge, float maxRenge)
     {
@@ -147,7 +147,7 @@ public class AIControllerAlly : AIController
             .Where((Player p) => Vector3.Distance(p.transform.position, mainPlayer.transform.position) > minRenge)
             .Where((Player p) => Vector3.Distance(p.transform.position, mainPlayer.transform.position) < maxRenge)
             .OrderBy((Player p) => p.GetPassAngle(cursor.transform.rotation.eulerAngles.y) * -1f).ToArray();
-        return candi[0];
+        return candi.FirstOrDefault();
     }
 
     protected override void checkSteelDefender()

@@ -144,9 +144,9 @@ public class AIControllerEnemy : AIController
         //pass everywhere
         if (candi.Length == 0 || candi[0] == null)
         {
-            // With no candidate in range, every enemy, even the passer, is sorted by ball
-            // distance, so the array is empty only when there are no players.
-            candi = (from p in players orderby (p.DistanceBall) select p).ToArray();
+            // With no candidate in range, every other enemy is sorted by ball distance, so the
+            // array is empty only when the passer is alone.
+            candi = (from p in players where p != mainPlayer orderby (p.DistanceBall) select p).ToArray();
         }
 
         return candi;

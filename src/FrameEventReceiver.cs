@@ -13,15 +13,15 @@ public class FrameEventReceiver : MonoBehaviour {
 	public Action EndMotion;
 
 	/// <summary>
-	/// Each callback is cleared after it runs, so it must be registered again for every animation.
-	/// Because clearing happens after the call, a callback that registers itself again from inside
-	/// is wiped.
+	/// Each callback is cleared before it runs, so it must be registered again for every animation,
+	/// and one registered from inside the call is kept for the next event.
 	/// </summary>
 	public void impact(){
 		if (Impact != null) {
 			
-			Impact ();
+			Action a = Impact;
 			Impact = null;
+			a ();
 
 		}
 	}
@@ -29,8 +29,9 @@ public class FrameEventReceiver : MonoBehaviour {
 	public void kickImpact(){
 		if (KickImpact != null) {
 
-			KickImpact ();
+			Action a = KickImpact;
 			KickImpact = null;
+			a ();
 
 		}
 	} 
@@ -38,8 +39,9 @@ public class FrameEventReceiver : MonoBehaviour {
 	public void endTrap(){
 		if (EndTrap != null) {
 
-			EndTrap ();
+			Action a = EndTrap;
 			EndTrap = null;
+			a ();
 
 		}
 	} 
@@ -47,8 +49,9 @@ public class FrameEventReceiver : MonoBehaviour {
 	public void endLost(){
 		if (EndLost != null) {
 
-			EndLost ();
+			Action a = EndLost;
 			EndLost = null;
+			a ();
 
 		}
 	} 
@@ -56,8 +59,9 @@ public class FrameEventReceiver : MonoBehaviour {
 	public void endMotion(){
 		if (EndMotion != null) {
 
-			EndMotion ();
+			Action a = EndMotion;
 			EndMotion = null;
+			a ();
 
 		}
 	} 

@@ -34,11 +34,12 @@ public class LvExp : MonoBehaviour {
 
 	/// <summary>
 	/// Spreads the added exp over about one second. 120 exp at 60 fps adds 2 per frame. endAction
-	/// runs once, on the frame the remainder reaches 0 or below.
+	/// runs once, on the frame the remainder reaches 0, and no more than the given exp is added.
 	/// </summary>
 	private void Update() {
 		if(lastAddExp > 0) {
-		    isLvUp = DB.instance.AddExp(PlayerNumber, currentAddExp*Time.deltaTime);
+		    float step = Mathf.Min(currentAddExp*Time.deltaTime, lastAddExp);
+		    isLvUp = DB.instance.AddExp(PlayerNumber, step);
 			if(isLvUp) {
 				// Reloads the master data so nextExp matches the new level.
 				masta = DB.instance.GetPlayerMasterInfo(PlayerNumber);
@@ -49,7 +50,7 @@ public class LvExp : MonoBehaviour {
 					effEventReceiver.EndMotion = () => { eff.SetActive(false); };
 				}
 			} 
-		    lastAddExp -= currentAddExp*Time.deltaTime;
+		    lastAddExp -= step;
 		    setInfo();
 		    if(lastAddExp <= 0 && endAction != null) endAction();
 		}

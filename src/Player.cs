@@ -747,7 +747,7 @@ public class Player : MonoBehaviour
 		// Restart runs when the kick is ordered, before the impact frame.
 		aiController.Restart(to, false);
 		frameEventReceiver.KickImpact = delegate (){
-			kick(new Vector3(ball.transform.position.x,0.2f,transform.position.z),to,38f,3f);
+			kick(new Vector3(ball.transform.position.x,0.2f,ball.transform.position.z),to,38f,3f);
 			if(impactAction != null)impactAction();
 		};
 		frameEventReceiver.EndMotion = delegate (){

@@ -269,8 +269,9 @@ public class SelectTeam : MonoBehaviour {
 
 			// The sprite is swapped only when the slide animation fires its Impact event, not
 			// right away.
+			int placed = cursorPlayerNum;
 			magEventReceivers[mNum].Impact = () => {
-				imgMagnets[mNum].sprite = spriteRoundPlayers[cursorPlayerNum];
+				imgMagnets[mNum].sprite = spriteRoundPlayers[placed];
 			};
 
 			DB.instance.StartMembers[mNum] = cursorPlayerNum;
@@ -415,8 +416,9 @@ public class SelectTeam : MonoBehaviour {
 		btnAddExp.gameObject.SetActive(true);
 
 		// The lock object is hidden only when its unlock animation raises EndMotion.
+		GameObject unlocked = locks[cursorPlayerNum];
 		locks[cursorPlayerNum].GetComponent<SelectFrameEventReceiver>().EndMotion = () => {
-			locks[cursorPlayerNum].SetActive(false);
+			unlocked.SetActive(false);
 		};
 		locks[cursorPlayerNum].GetComponent<Animator>().Play("unlock");
 

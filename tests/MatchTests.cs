@@ -129,6 +129,23 @@ public class MatchTests : Play
 	}
 
 	[Fact]
+	public void AnEnemyWithNoTeamMateInRangePassesToAnotherNotToHimself()
+	{
+		StartMatch(1);
+		Defend();
+		Player passer = Game.aiEnemy.mainPlayer;
+		Until(() => passer.playerStatus.status == PlayerStatus.Status.DRIBBLE, 5);
+		passer.transform.position = new Vector3(-5, 0, 0);
+		for (int m = 0; m < 4; m++)
+			if (Enemy(m) != passer) Enemy(m).transform.position = new Vector3(17, 0, m % 2 == 0 ? 11 : -11);
+		Game.aiAlly.mainPlayer.transform.position = new Vector3(-8, 0, 0);
+		Game.aiEnemy.nextMainPlayer = null;
+		Do("run 0.1");
+		Assert.Equal(PlayerStatus.Status.KICK, passer.playerStatus.status);
+		Assert.NotSame(passer, Game.aiEnemy.nextMainPlayer);
+	}
+
+	[Fact]
 	public void AGoalIsReplayedAndSkippedAndTheSideThatConcededKicksOff()
 	{
 		ShootFromTwelve();
