@@ -18,6 +18,7 @@ public class LvExp : MonoBehaviour {
 	private SelectFrameEventReceiver	effEventReceiver;
 
 	private	int	PlayerNumber;
+	private	int	addPlayerNumber;
 	private PlayerMaster	masta;
 	private float	currentAddExp;
 	private float	lastAddExp;
@@ -39,7 +40,7 @@ public class LvExp : MonoBehaviour {
 	private void Update() {
 		if(lastAddExp > 0) {
 		    float step = Mathf.Min(currentAddExp*Time.deltaTime, lastAddExp);
-		    isLvUp = DB.instance.AddExp(PlayerNumber, step);
+		    isLvUp = DB.instance.AddExp(addPlayerNumber, step);
 			if(isLvUp) {
 				// Reloads the master data so nextExp matches the new level.
 				masta = DB.instance.GetPlayerMasterInfo(PlayerNumber);
@@ -63,6 +64,7 @@ public class LvExp : MonoBehaviour {
 
 	public	void setAddExp(float exp, System.Action endact, System.Action upact) {
 		currentAddExp = lastAddExp = exp;
+		addPlayerNumber = PlayerNumber;
 		endAction = endact;
 		upAction = upact;
 	}

@@ -440,9 +440,10 @@ public class SelectTeam : MonoBehaviour {
 		selectMain.PlaySE(2);
 
 		// Each coin buys 80 experience, so 25 coins give 2000.
+		int p = cursorPlayerNum;
 		lvExp.setAddExp(cost * 80f, () => {
 			setTotalEval();
-			DB.instance.writeLvExp(cursorPlayerNum);
+			DB.instance.writeLvExp(p);
 		}, () => {
 			setParam(cursorPlayerNum);
 		});

@@ -146,6 +146,10 @@ public class TitleTests : Play
 		Assert.True(DB.instance.LVs[1] > 1);
 		Assert.Equal(DB.instance.LVs[1].ToString(), Text("txLv"));
 		Assert.Contains("LV1\t" + DB.instance.LVs[1], Saved);
+		// another player tapped while the exp is still being added
+		Do("tap btnAddExp", "tap btnExpA", "run 0.3", "tap player2", "run 2");
+		Assert.Equal(1, DB.instance.LVs[2]);
+		Assert.Contains("LV1\t" + DB.instance.LVs[1], Saved);
 	}
 
 	[Fact]
