@@ -12,7 +12,7 @@ public class AIControllerAlly : AIController
     {
         // Only non-enemy players are collected here, before base.Awake runs, so the base class
         // already sees the team list when it sets up.
-        players = FindObjectsOfType<Player>().Where((Player p) => !p.IsEnemy).ToArray();
+        players = FindObjectsOfType<Player>().Where(p => !p.IsEnemy).ToArray();
         OnOffence = true;
         base.Awake();
     }
@@ -142,11 +142,11 @@ public class AIControllerAlly : AIController
     protected override Player searchPassPlayer(float minRenge, float maxRenge)
     {
         Player[] candi = players
-            .Where((Player p) => p.playerStatus.status == PlayerStatus.Status.OFFENCE 
+            .Where(p => p.playerStatus.status == PlayerStatus.Status.OFFENCE 
                    || p.playerStatus.status == PlayerStatus.Status.DEFAULT)    //PASS OR DEFAULT
-            .Where((Player p) => Vector3.Distance(p.transform.position, mainPlayer.transform.position) > minRenge)
-            .Where((Player p) => Vector3.Distance(p.transform.position, mainPlayer.transform.position) < maxRenge)
-            .OrderBy((Player p) => p.GetPassAngle(cursor.transform.rotation.eulerAngles.y) * -1f).ToArray();
+            .Where(p => Vector3.Distance(p.transform.position, mainPlayer.transform.position) > minRenge)
+            .Where(p => Vector3.Distance(p.transform.position, mainPlayer.transform.position) < maxRenge)
+            .OrderBy(p => p.GetPassAngle(cursor.transform.rotation.eulerAngles.y) * -1f).ToArray();
         return candi.FirstOrDefault();
     }
 
@@ -165,7 +165,7 @@ public class AIControllerAlly : AIController
     public Player GetNearPlayer(Vector3 point)
     {
         // First() throws if players is empty.
-        return players.OrderBy((Player p) => Vector3.Distance(p.transform.position, point)).First();
+        return players.OrderBy(p => Vector3.Distance(p.transform.position, point)).First();
     }
 
     /// <summary>

@@ -17,7 +17,7 @@ public class AIControllerEnemy : AIController
         fieldDirectionTeam = -1; //DEFAULT 1
         // make array to find main player
         players = FindObjectsOfType<Player>().Where(p => p.IsEnemy).ToArray();
-        allies = FindObjectsOfType<Player>().Where((Player p) => !p.IsEnemy).ToArray();
+        allies = FindObjectsOfType<Player>().Where(p => !p.IsEnemy).ToArray();
         
         OnOffence = false;
         base.Awake();

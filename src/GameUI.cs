@@ -140,7 +140,7 @@ public class GameUI : MonoBehaviour {
 		// Stops a second release from starting another retry chain while one is already pending.
 		// While the main player is receiving, this retries every 0.05 s, and the gauge keeps
 		// filling meanwhile.
-		if( base.IsInvoking("upKbtn") ) return;
+		if( IsInvoking("upKbtn") ) return;
 
 		if(aiAlly.mainPlayer.playerStatus.status == PlayerStatus.Status.RECEIVE) {
 			Invoke("upKbtn", 0.05f);
@@ -153,7 +153,7 @@ public class GameUI : MonoBehaviour {
 	}
 
 	private	void upCKbtn() {
-		if( base.IsInvoking("upCKbtn") ) return;
+		if( IsInvoking("upCKbtn") ) return;
 		if(aiAlly.mainPlayer.playerStatus.status == PlayerStatus.Status.RECEIVE) {
 			Invoke("upCKbtn", 0.05f);
 			return;

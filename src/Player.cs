@@ -127,13 +127,13 @@ public class Player : MonoBehaviour
 			// The offence spot moves toward the opponent by fieldDirection times a step that
 			// shrinks with |x|. Initial x = -8 with direction 1 gives 8. SetDirection must run
 			// first, or a fieldDirection of 0 leaves the offence spot on the initial one.
-			offencePosition = new Vector3 (initPosition.x + (18f * (float)fieldDirection), 0, initPosition.z);
+			offencePosition = new Vector3 (initPosition.x + (18f * fieldDirection), 0, initPosition.z);
 		} else if (x > 5f && x <= 10f) {
-			offencePosition = new Vector3 (initPosition.x + (16f * (float)fieldDirection), 0, initPosition.z);
+			offencePosition = new Vector3 (initPosition.x + (16f * fieldDirection), 0, initPosition.z);
 		} else if (x > 10f && x <= 15f) {
-			offencePosition = new Vector3 (initPosition.x + (14f * (float)fieldDirection), 0, initPosition.z);
+			offencePosition = new Vector3 (initPosition.x + (14f * fieldDirection), 0, initPosition.z);
 		} else if (x > 15f) {
-			offencePosition = new Vector3 (initPosition.x + (12f * (float)fieldDirection), 0, initPosition.z);
+			offencePosition = new Vector3 (initPosition.x + (12f * fieldDirection), 0, initPosition.z);
 		}
 	}
 
@@ -439,7 +439,7 @@ public class Player : MonoBehaviour
 
 	public void Receive ()
 	{
-        UnityEngine.Debug.Log("Receive():" + base.name + ":" + playerStatus.status);
+        Debug.Log("Receive():" + name + ":" + playerStatus.status);
 		// Only players in OFFENCE or DEFAULT can be made receivers, and not while their own pass
 		// animation plays.
 		if (playerStatus.status != PlayerStatus.Status.OFFENCE && playerStatus.status != PlayerStatus.Status.DEFAULT) return;
@@ -571,7 +571,7 @@ public class Player : MonoBehaviour
 
 	public virtual void RunToDribble ()
 	{
-        UnityEngine.Debug.Log("RunToDribble():" + base.name + ":" + playerStatus.status);
+        Debug.Log("RunToDribble():" + name + ":" + playerStatus.status);
 
 		animator.SetBool ("HaveBall", true);
 		animator.SetInteger ("RunSpeed", 2);
@@ -600,7 +600,7 @@ public class Player : MonoBehaviour
 
 	public void LostBall ()
 	{
-		UnityEngine.Debug.Log("LostBall():" + base.name + ":" + playerStatus.status);
+		Debug.Log("LostBall():" + name + ":" + playerStatus.status);
 		animator.SetBool ("HaveBall", false);
 		if (DistanceBall > 3f) {
 			playerStatus.status = PlayerStatus.Status.DEFAULT;
@@ -637,12 +637,12 @@ public class Player : MonoBehaviour
 			animator.SetInteger ("RunSpeed", 3);
 			if (!playerStatus.animatorInfo.IsName ("RunFast")) {
 				// The random start time keeps teammates from running in step.
-				AnimatorPlay ("RunFast", -1, (float)UnityEngine.Random.value);
+				AnimatorPlay ("RunFast", -1, UnityEngine.Random.value);
 			}
 		} else {
 			animator.SetInteger ("RunSpeed", 2);
 			if (!playerStatus.animatorInfo.IsName ("RunSlow")) {
-				AnimatorPlay ("RunSlow", -1, (float)UnityEngine.Random.value);
+				AnimatorPlay ("RunSlow", -1, UnityEngine.Random.value);
 			}
 		}
 	}
@@ -660,7 +660,7 @@ public class Player : MonoBehaviour
 		animator.SetInteger ("RunSpeed", 2);
 
 		if (!playerStatus.animatorInfo.IsName ("RunSlow")) {
-			AnimatorPlay ("RunSlow", -1, (float)UnityEngine.Random.value);
+			AnimatorPlay ("RunSlow", -1, UnityEngine.Random.value);
 		}
 	}
 
@@ -682,9 +682,9 @@ public class Player : MonoBehaviour
 			transform.LookAt(Vector3.zero);
 
 			if (MemberID % 2 == 0) {
-				AnimatorPlay ("IdleA", -1, (float)UnityEngine.Random.value);
+				AnimatorPlay ("IdleA", -1, UnityEngine.Random.value);
 			} else {	
-				AnimatorPlay ("Idle", -1, (float)UnityEngine.Random.value);
+				AnimatorPlay ("Idle", -1, UnityEngine.Random.value);
 			}
 		}
 	}

@@ -103,7 +103,7 @@ public class PlayerStatusGK : PlayerStatus {
 
 				if (animatorInfo.IsName ("GKJumpRight") && animatorInfo.normalizedTime > 0.15f && animatorInfo.normalizedTime < 0.6f) {
 
-					transform.position += new Vector3(0, 0, (float)player.fieldDirection) * Time.deltaTime * 3.5f;
+					transform.position += new Vector3(0, 0, player.fieldDirection) * Time.deltaTime * 3.5f;
 
 				} else if (animatorInfo.IsName ("GKJumpLeft") && animatorInfo.normalizedTime > 0.15f && animatorInfo.normalizedTime < 0.6f) {
 
@@ -111,7 +111,7 @@ public class PlayerStatusGK : PlayerStatus {
 
 				} else if (animatorInfo.IsName ("GKSaveRight") && animatorInfo.normalizedTime < 0.25f && !playerGK.shouldGoal) {
 
-					transform.position += new Vector3(0, 0, (float)player.fieldDirection) * Time.deltaTime * 2f;
+					transform.position += new Vector3(0, 0, player.fieldDirection) * Time.deltaTime * 2f;
 
 				} else if (animatorInfo.IsName ("GKSaveLeft") && animatorInfo.normalizedTime < 0.25f) {
 
