@@ -696,7 +696,7 @@ public class GameManage : MonoBehaviour
 			UnityEngine.SceneManagement.SceneManager.LoadScene("select");});
 	}
 
-	void gp()
+	void toSelectScene()
 	{
 		for( int i = 0; i < 5; i++ )
 		{

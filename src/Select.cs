@@ -6,7 +6,7 @@ using System;
 /// <summary>
 /// タイトル画面処理
 /// </summary>
-public partial class Select : MonoBehaviour {
+public class Select : MonoBehaviour {
 
 	SelectGame selectGame;
 	SelectTeam selectTeam;

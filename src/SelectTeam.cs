@@ -320,21 +320,21 @@ public class SelectTeam : MonoBehaviour {
 	/// animates from the old total to this one.
 	/// </summary>
 	void setTotalEval(bool anm=false) {
-		float evalAry = 0f;
+		float evalTotal = 0f;
 
 		foreach (int p in DB.instance.StartMembers) {
 			PlayerMaster master = DB.instance.GetPlayerMasterInfo(p);
-			evalAry += master.shoot + master.physical + master.speed;
+			evalTotal += master.shoot + master.physical + master.speed;
 		}
 
 		if (anm) {
-			currentAddEvalTotal = lastAddEvalTotal = evalAry - currentEvalTotal;
+			currentAddEvalTotal = lastAddEvalTotal = evalTotal - currentEvalTotal;
 		}
 		else {
-			txTotalEval.text = Mathf.RoundToInt(evalAry).ToString();
+			txTotalEval.text = Mathf.RoundToInt(evalTotal).ToString();
 		}
 
-		currentEvalTotal = evalAry;
+		currentEvalTotal = evalTotal;
 	}
 
 	void setParam(int p) {
@@ -360,10 +360,10 @@ public class SelectTeam : MonoBehaviour {
 		barPhysical.localScale = new Vector3(pm.physical / 100, 1f, 1f);
 		barSpeed.localScale = new Vector3(pm.speed / 100, 1f, 1f);
 
-		int evalAry = s + pp + sp;
+		int eval = s + pp + sp;
 		// Three-digit sums get one leading zero, so 245 shows as "0245".
-		if (evalAry < 1000) txEval.text = "0" + evalAry;
-		else txEval.text = evalAry.ToString();
+		if (eval < 1000) txEval.text = "0" + eval;
+		else txEval.text = eval.ToString();
 
 		lvExp.setPlayerNumber(p);
 		lvExp.setInfo();
