@@ -1,4 +1,4 @@
-// The jobs of a match, from a stage chosen on the title screen.
+// What a match does, from a stage chosen on the title screen.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The rules that the jobs rest on: save data, the league table, the clock, goals, restarts, steals,
+// The game's rules: save data, the league table, the clock, goals, restarts, steals,
 // the keeper, the reward, the kick gauge and the store.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The jobs of the title screen, run through the start's commands.
+// What the title screen does, run through the start's commands.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
