@@ -382,7 +382,7 @@ public class GameUI : MonoBehaviour {
 	/// Width over height above 1.7. 1920x1080 gives 1.78 and returns true, while 1024x768 gives
 	/// 1.33 and returns false.
 	/// </summary>
-	public	bool IsNadRatio() {
+	public	bool IsWideRatio() {
 		float ra = Screen.width / (float)Screen.height;
 		Debug.Log(Screen.width + " / " + Screen.height + " = " + ra);
 		if(ra > 1.7f) {
